@@ -9,8 +9,8 @@ using AutoMapper;
 
 using IM_API.Models;
 using IM_API.Services;
-using IM_API.Dtos;
-using IM_API.Utils;
+using IM_API.Dtos.Auth;
+using IM_API.Dtos.User;
 using IM_API.Exceptions;
 
 public class AuthServiceTests

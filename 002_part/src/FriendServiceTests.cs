@@ -9,8 +9,8 @@ using AutoMapper;
 
 using IM_API.Models;
 using IM_API.Services;
-using IM_API.Dtos;
-using IM_API.Utils;
+using IM_API.Dtos.Friend;
+using MassTransit;
 using IM_API.Exceptions;
 
 public class FriendServiceTests
@@ -41,7 +41,7 @@ public class FriendServiceTests
     private FriendService CreateService(ImContext context)
     {
         var loggerMock = new Mock<ILogger<FriendService>>();
-        return new FriendService(context, loggerMock.Object, CreateMapper());
+        return new FriendService(context, loggerMock.Object, CreateMapper(), new Mock<IPublishEndpoint>().Object);
     }
 
     [Fact]
@@ -97,6 +97,10 @@ public class FriendServiceTests
     public async Task GetFriendListAsync_Should_Return_Only_Added_Friends()
     {
         var context = CreateDbContext();
+        // 好友列表连带好友的用户信息，好友须是存在的用户
+        context.Users.AddRange(
+            new User { Id = 2, Username = "B", Password = "p" },
+            new User { Id = 3, Username = "C", Password = "p" });
         context.Friends.AddRange(
             new Friend { UserId = 1, FriendId = 2, RemarkName = "a1", StatusEnum = FriendStatus.Added },
             new Friend { UserId = 1, FriendId = 3, RemarkName = "a2", StatusEnum = FriendStatus.Blocked });
@@ -121,7 +125,8 @@ public class FriendServiceTests
 
         Assert.True(result);
         Assert.Single(context.FriendRequests);
-        Assert.Single(context.Friends);
+        // 好友关系在请求被接受后才建立
+        Assert.Empty(context.Friends);
     }
 
     [Fact]

@@ -8,8 +8,9 @@ using AutoMapper;
 
 using IM_API.Models;
 using IM_API.Services;
-using IM_API.Dtos;
-using IM_API.Utils;
+using IM_API.Dtos.User;
+using IM_API.Interface.Services;
+using StackExchange.Redis;
 using IM_API.Exceptions;
 
 public class UserServiceTests
@@ -36,7 +37,7 @@ public class UserServiceTests
     {
         var loggerMock = new Mock<ILogger<UserService>>();
         var mapper = CreateMapper();
-        return new UserService(context, loggerMock.Object, mapper);
+        return new UserService(context, loggerMock.Object, mapper, new Mock<ICacheService>().Object, new Mock<IConnectionMultiplexer>().Object);
     }
 
     [Fact]

@@ -2,15 +2,17 @@ using Microsoft.AspNetCore.Mvc;
 using IM_API.Dtos;
 using IM_API.Dtos.Auth;
 using IM_API.VOs.Auth;
-using IM_API.Application.Consumers;
 using IM_API.Interface.Services;
 using IM_API.Tools;
-using IM_API.VOs.User;
 using AutoMapper;
 using IM_API.Models;
 using IM_API.VOs;
 using IM_API.Dtos.User;
 using System.Diagnostics;
+using LoginRequestDto = IM_API.Dtos.Auth.LoginRequestDto;
+using RefreshDto = IM_API.Dtos.Auth.RefreshDto;
+using RegisterRequestDto = IM_API.Dtos.Auth.RegisterRequestDto;
+using UserInfoDto = IM_API.Dtos.User.UserInfoDto;
 
 namespace IM_API.Controllers
 {

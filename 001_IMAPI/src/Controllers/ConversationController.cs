@@ -1,7 +1,6 @@
 using System.Security.Claims;
 using IM_API.Dtos;
 using IM_API.Dtos.Conversation;
-using IM_API.Interface.IRepository;
 using IM_API.Interface.Services;
 using IM_API.VOs;
 using IM_API.VOs.Conversation;

@@ -6,9 +6,12 @@ using IM_API.Interface.Services;
 using IM_API.Models;
 using IM_API.Tools;
 using IM_API.VOs;
-using IM_API.VOs.Friend;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using FriendRequestDto = IM_API.Dtos.Friend.FriendRequestDto;
+using FriendRequestHandleDto = IM_API.Dtos.Friend.FriendRequestHandleDto;
+using FriendInfoDto = IM_API.Dtos.Friend.FriendInfoDto;
+using HandleFriendRequestDto = IM_API.Dtos.Friend.HandleFriendRequestDto;
 
 namespace IM_API.Controllers
 {

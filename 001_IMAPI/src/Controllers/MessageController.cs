@@ -9,6 +9,7 @@ using IM_API.VOs.Message;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using ChatType = IM_API.Models.ChatType;
 
 namespace IM_API.Controllers
 {
@@ -41,7 +42,7 @@ namespace IM_API.Controllers
                 msgBaseVo = await _messageService.SendPrivateMessageAsync(int.Parse(userIdstr), dto.ReceiverId, handledMessage);
             else
                 msgBaseVo = await _messageService.SendGroupMessageAsync(int.Parse(userIdstr), dto.ReceiverId, handledMessage);
-            if (msgBaseVo.Type != MessageType.TEXT)
+            if (msgBaseVo.Type != MessageMsgType.Text)
             {
                 var request = HttpContext?.Request;
                 var baseUrl = $"{request.Scheme}://{request.Host}";

@@ -9,6 +9,10 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Security.Claims;
 using System.Threading.Tasks;
+using OnlineStatusSetDto = IM_API.Dtos.User.OnlineStatusSetDto;
+using PasswordResetDto = IM_API.Dtos.User.PasswordResetDto;
+using UpdateUserDto = IM_API.Dtos.User.UpdateUserDto;
+using UserInfoDto = IM_API.Dtos.User.UserInfoDto;
 
 namespace IM_API.Controllers
 {

@@ -10,7 +10,7 @@ namespace IM_API.Dtos
         /// When the client omits ChatType it defaults to PRIVATE, so the hub sends the message as
         /// private.
         /// </summary>
-        public ChatType ChatType { get; init; } = ChatType.PRIVATE;
+        public Models.ChatType ChatType { get; init; } = Models.ChatType.PRIVATE;
         public Guid MsgId { get; init; }
         public int SenderId { get; init; }
         public int ReceiverId { get; init; }

@@ -3,7 +3,7 @@ namespace IM_API.Dtos
     /// <summary>
     /// 上传分片信息模型
     /// </summary>
-    public class UploadPartDto
+    public partial class UploadPartDto
     {
         /// <summary>
         /// Number of the part. It goes with the ETag returned for that part.

@@ -1,5 +1,4 @@
 using IM_API.Dtos;
-using IM_API.Infrastructure.Cache.Redis;
 using IM_API.Interface.Services;
 using IM_API.Models;
 using IM_API.Tools;
@@ -7,6 +6,7 @@ using IM_API.VOs.Message;
 using Microsoft.AspNetCore.SignalR;
 using StackExchange.Redis;
 using System.Security.Claims;
+using ChatType = IM_API.Models.ChatType;
 
 namespace IM_API.Hubs
 {

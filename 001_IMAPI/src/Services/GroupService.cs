@@ -1,7 +1,6 @@
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using IM_API.Dtos.Group;
-using IM_API.Interface.IDao;
 using IM_API.Interface.Services;
 using IM_API.VOs.Group;
 using IM_API.Models;

@@ -13,6 +13,7 @@ using Newtonsoft.Json;
 using IM_API.Models.Upload;
 using IM_API.VOs;
 using IM_API.Dtos.User;
+using UserInfoDto = IM_API.Dtos.User.UserInfoDto;
 
 namespace IM_API.Services
 {
@@ -45,58 +46,27 @@ namespace IM_API.Services
         {
             IQueryable<Message> queryable;
             
-            // 1. 获取会话信息，用于过滤
-            Conversation? conversation = null;
-            if (dto.GroupId != null)
-            {
-                conversation = await _context.Conversations.FirstOrDefaultAsync(c => c.GroupId == dto.GroupId);
-            }
-            else if (dto.ReceiverUserId != null)
-            {
-                conversation = await _context.Conversations.FirstOrDefaultAsync(c => c.Type == ConversationType.Private
-                                                          && ((c.Participant1Id == userId && c.Participant2Id == dto.ReceiverUserId)
-                                                          || (c.Participant1Id == dto.ReceiverUserId && c.Participant2Id == userId)));
-            }
+            // 1. 获取调用者的会话，其 StreamKey 即消息流
+            Conversation? conversation = await _context.Conversations
+                .FirstOrDefaultAsync(c => c.Id == dto.ConversationId && c.UserId == userId);
+            if (conversation == null) return new List<MessageBaseVo>();
 
             // 2. 基础查询
-            if (dto.ReceiverUserId != null)
-            {
-                int left = Math.Min(userId, dto.ReceiverUserId.Value);
-                int right = Math.Max(userId, dto.ReceiverUserId.Value);
-                string key = $"private:{left}:{right}";
-                queryable = _context.Messages.IgnoreQueryFilters()
-                                             .Where(x => x.StreamKey == key)
-                                             .OrderByDescending(x => x.SequenceId)
-                                             .AsNoTracking();
-            }
-            else
-            {
-                queryable = _context.Messages.IgnoreQueryFilters()
-                                             .Where(x => x.GroupId == dto.GroupId)
-                                             .OrderByDescending(x => x.SequenceId)
-                                             .AsNoTracking();
-            }
+            queryable = _context.Messages.IgnoreQueryFilters()
+                                         .Where(x => x.StreamKey == conversation.StreamKey)
+                                         .OrderByDescending(x => x.SequenceId)
+                                         .AsNoTracking();
 
-            // 3. 【核心】应用会话过滤 (扣除离线前/进群前的消息)
-            if (conversation != null)
+            // 3. 游标分页逻辑：Direction 0 取游标之后较新的消息，1 取游标之前较旧的消息；无游标取最新一页
+            if (dto.Cursor != null)
             {
-                queryable = queryable.Where(m => m.CreatedAt >= conversation.VisibleSince);
-            }
-
-            // 4. 游标分页逻辑
-            if (dto.LastId != 0)
-            {
-                queryable = dto.SequenceId != 0
-                    ? queryable.Where(m => m.SequenceId < dto.SequenceId)
-                    : queryable.OrderByDescending(m => m.SequenceId);
-            }
-            else if (dto.SequenceId != 0)
-            {
-                queryable = queryable.Where(m => m.SequenceId > dto.SequenceId);
+                queryable = dto.Direction == 1
+                    ? queryable.Where(m => m.SequenceId < dto.Cursor)
+                    : queryable.Where(m => m.SequenceId > dto.Cursor).OrderBy(m => m.SequenceId);
             }
            
             // 5. 执行分页查询
-            List<MessageBaseVo> list = await _mapper.ProjectTo<MessageBaseVo>(queryable.Take(dto.PageSize))
+            List<MessageBaseVo> list = await _mapper.ProjectTo<MessageBaseVo>(queryable.Take(dto.Limit))
                                                         .ToListAsync();
             
             // 6. 数据清洗与链路复原 (反序列化 JSON 内容并转回 VO)
@@ -140,7 +110,7 @@ namespace IM_API.Services
             // 7. 排序
             data = data.OrderBy(d => d.SequenceId).ToList();
             List<int> userIds = data.Select(s => s.SenderId).Distinct().ToList();
-            List<UserInfoDto> users = await _userService.GetUsersByIdAsync(userIds);
+            List<UserInfoDto> users = await _userService.GetUserInfoListAsync(userIds);
             Dictionary<int, UserInfoDto> userDic = users.ToDictionary(x => x.Id, x => x);
             HttpRequest? request = _httpContextAccessor.HttpContext?.Request;
             string scheme = request.Scheme;
@@ -148,8 +118,8 @@ namespace IM_API.Services
             string baseUrl = $"{scheme}://{host}";
             foreach (MessageBaseVo item in data)
             {
-                item.SenderName = userDic.GetValueOrDefault(item.SenderId).UserName;
-                item.SenderAvatar = UrlTools.GetFullUrl(userDic.GetValueOrDefault(item.SenderId).Avatar, userDic.GetValueOrDefault(item.SenderId).AvatarProvider, baseUrl);
+                item.SenderName = userDic.GetValueOrDefault(item.SenderId).Username;
+                item.SenderAvatar = UrlTools.GetFullUrl(userDic.GetValueOrDefault(item.SenderId).Avatar, null, baseUrl);
             }
             return data;
         }
@@ -167,6 +137,8 @@ namespace IM_API.Services
             var isMember = await _context.GroupMembers.AnyAsync(x => x.GroupId == groupId && x.UserId == senderId);
             if (!isMember) throw new BaseException(CodeDefine.NO_GROUP_PERMISSION);
             var message = _mapper.Map<Message>(dto);
+            message.Sender = senderId;
+            message.Recipient = groupId;
             message.StreamKey = StreamKeyBuilder.Group(groupId);
             message.SequenceId = await _sequenceIdService.GetNextSquenceIdAsync(message.StreamKey);
             var publishData = _mapper.Map<MessageCreatedEvent>(message);
@@ -178,9 +150,11 @@ namespace IM_API.Services
         // 个人消息发送
         public async Task<MessageBaseVo> SendPrivateMessageAsync(int senderId, int receiverId, MessageBaseDto dto)
         {
-            var isExist = await _context.Friends.AnyAsync(x => x.FriendId == receiverId);
+            var isExist = await _context.Friends.AnyAsync(x => x.UserId == senderId && x.FriendId == receiverId);
             if (!isExist) throw new BaseException(CodeDefine.FRIEND_RELATION_NOT_FOUND);
             var message = _mapper.Map<Message>(dto);
+            message.Sender = senderId;
+            message.Recipient = receiverId;
             message.StreamKey = StreamKeyBuilder.Private(senderId, receiverId);
             message.SequenceId = await _sequenceIdService.GetNextSquenceIdAsync(message.StreamKey);
             var publishData = _mapper.Map<MessageCreatedEvent>(message);
@@ -188,6 +162,26 @@ namespace IM_API.Services
             publishData.BaseUrl = $"{request.Scheme}://{request.Host}";
             await _endpoint.Publish(publishData);
             return _mapper.Map<MessageBaseVo>(message);
+        }
+        public Task<int> GetUnreadCountAsync(int userId)
+        {
+            throw new NotSupportedException();
+        }
+        public Task<List<MessageBaseDto>> GetUnreadMessagesAsync(int userId)
+        {
+            throw new NotSupportedException();
+        }
+        public Task<bool> MarkAsReadAsync(int userId, long messageId)
+        {
+            throw new NotSupportedException();
+        }
+        public Task<bool> MarkConversationAsReadAsync(int userId, int? userBId, int? groupId)
+        {
+            throw new NotSupportedException();
+        }
+        public Task<bool> RecallMessageAsync(int userId, int messageId)
+        {
+            throw new NotSupportedException();
         }
         // 文件消息处理，将fileId转为对象链接
         public async Task<MessageBaseDto> HandleFileMessageContentAsync(MessageBaseDto dto)

@@ -66,7 +66,7 @@ namespace IM_API.Services
             await _db.KeyDeleteAsync(token);
         }
 
-        public async Task<(bool success, int userId)> ValidateRefreshTokenAsync(string token, CancellationToken ct = default)
+        public async Task<(bool valid, int userId)> ValidateRefreshTokenAsync(string token, CancellationToken ct = default)
         {
             var json = await _db.StringGetAsync(token);
             if (json.IsNullOrEmpty) return (false, -1);

@@ -47,7 +47,7 @@ namespace IM_API.Services
                     {
                         //到数据库里面取sequence id
                         long max = await _context.Messages.Where(x => x.StreamKey == streamKey)
-                        .MaxAsync(m => m.SequenceId)??0;
+                        .MaxAsync(m => (long?)m.SequenceId)??0;
 
                         //set key
                         await _database.StringSetAsync(key, max, TimeSpan.FromDays(7));

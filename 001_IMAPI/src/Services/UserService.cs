@@ -135,17 +135,14 @@ namespace IM_API.Services
         /// <returns></returns>
         public async Task<List<UserInfoDto>> GetUserInfoListAsync(List<int> ids)
         {
-            var idKeyArr = ids.Select(s=> (RedisKey)RedisKeys.GetUserinfoKey(s.ToString())).ToArray();
-            var values = await _redis.StringGetAsync(idKeyArr);
+            var values = await Task.WhenAll(ids.Select(s => _cacheService.GetAsync<User>(RedisKeys.GetUserinfoKey(s.ToString()))));
             var results = new List<User>();
             var missingIds = new List<int>();
             for(int i=0;i<ids.Count;i++)
             {
-                if (values[i].HasValue)
+                if (values[i] != null)
                 {
-                    results.Add(
-                        JsonSerializer.Deserialize<User>(values[i]!)
-                        ); //命中缓存
+                    results.Add(values[i]!); //命中缓存
                 }
                 else
                 {

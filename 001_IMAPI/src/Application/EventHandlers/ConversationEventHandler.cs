@@ -50,7 +50,7 @@ namespace IM_API.Application.EventHandlers
                 Conversation ReceptCon = _mapper.Map<Conversation>(@event);
                 ReceptCon.UserId = @event.MsgRecipientId; ReceptCon.TargetId = @event.MsgSenderId;
                 // The receiver starts with one unread message and nothing read.
-                ReceptCon.UnreadCount ++ ; ReceptCon.LastReadMessageId = null;
+                ReceptCon.UnreadCount ++ ; ReceptCon.LastReadSequenceId = null;
                 _context.Conversations
                     .AddRange(new Conversation[] { senderCon,ReceptCon });
 
@@ -72,7 +72,7 @@ namespace IM_API.Application.EventHandlers
                 }
                 // Sending counts as reading, so the sender has no unread messages.
                 senderCon.UnreadCount = 0;//清空未读
-                senderCon.LastReadMessageId = @event.MessageId;//更新最后消息Id
+                senderCon.LastReadSequenceId = @event.SequenceId;//更新最后消息Id
                 senderCon.LastMessage = @event.MessageContent;
                 senderCon.LastMessageTime=DateTime.Now;
 

@@ -1,4 +1,3 @@
-using IM_API.Domain.Entities;
 using IM_API.Models;
 
 namespace IM_API.Dtos.User

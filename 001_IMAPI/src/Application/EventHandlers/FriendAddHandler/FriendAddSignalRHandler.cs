@@ -3,6 +3,7 @@ using IM_API.Dtos;
 using IM_API.Models;
 using MassTransit;
 using Microsoft.AspNetCore.SignalR;
+using ChatType = IM_API.Models.ChatType;
 namespace IM_API.Application.EventHandlers.FriendAddHandler
 {
     public class FriendAddSignalRHandler : IConsumer<FriendAddEvent>

@@ -20,6 +20,6 @@ public class GroupJoinDbHandler : IConsumer<GroupJoinEvent>
     {
         // The user who created the group joins as creator; everyone else joins as an ordinary
         // member.
-        await _groupService.MakeGroupMemberAsync(context.Message.UserId, context.Message.GroupId, context.Message.IsCreated ? GroupMemberRole.CREATOR : GroupMemberRole.MEMBER);
+        await _groupService.MakeGroupMemberAsync(context.Message.UserId, context.Message.GroupId, context.Message.IsCreated ? GroupMemberRole.Master : GroupMemberRole.Normal);
     }
 }

@@ -3,12 +3,10 @@ using IM_API.Domain.Events;
 using IM_API.Dtos;
 using IM_API.Dtos.Conversation;
 using IM_API.Dtos.Message;
-using IM_API.Dtos.Schema;
 using IM_API.Dtos.User;
 using IM_API.Hubs;
 using IM_API.Interface.Services;
 using IM_API.Models;
-using IM_API.Repository;
 using IM_API.Tools;
 using IM_API.VOs.Message;
 using MassTransit;
@@ -45,7 +43,7 @@ public class SignalREventHandler : IConsumer<MessageCreatedEvent>
             vo.SenderAvatar = senderinfo.Avatar ?? "";
 
             // Only non-text content holds a stored path that needs the request's base URL.
-            if (vo.Type != MessageType.TEXT)
+            if (vo.Type != MessageMsgType.Text)
             {
                 vo.Content = UrlTools.ProcessMessageUrl(vo.Content, @event.BaseUrl);
             }
