@@ -107,6 +107,8 @@ namespace IM_API.Services
             //修改在线状态
             user.OnlineStatusEnum= onlineStatus;
             await _context.SaveChangesAsync();
+            //重写缓存
+            await _cacheService.SetUserCacheAsync(user);
             return true;
         }
 
