@@ -26,6 +26,18 @@ public class ApiFactory : WebApplicationFactory<Program>
         return new Account(login.GetProperty("data").GetProperty("userInfo").GetProperty("id").GetInt32(), username, "pw", token, http);
     }
 
+    /// <summary>a asks b, b accepts; returns when both friend rows exist (the consumers ran).</summary>
+    public static async Task MakeFriendsAsync(Account a, Account b)
+    {
+        Data(await Call(a.Http, "api/Friend/Request", new { toUserId = b.Id, remarkName = "to" + b.Id, description = "hi" }));
+        var requestId = Data(await Call(b.Http, "api/Friend/Requests?page=1&limit=50&desc=true")).EnumerateArray()
+            .First(r => r.GetProperty("requestUser").GetInt32() == a.Id).GetProperty("id").GetInt32();
+        Data(await Call(b.Http, $"api/Friend/HandleRequest?id={requestId}", new { action = "Accept", remarkName = "to" + a.Id }));
+        foreach (var (user, other) in new[] { (a, b), (b, a) })
+            await WaitFor(() => Call(user.Http, "api/Friend/List?page=1&limit=50&desc=false"),
+                r => Data(r).EnumerateArray().Any(f => f.GetProperty("friendId").GetInt32() == other.Id));
+    }
+
     /// <summary>POST with a JSON body (GET when body is null); returns the BaseResponse.</summary>
     public static async Task<JsonElement> Call(HttpClient http, string url, object? body = null)
     {

@@ -17,7 +17,7 @@ public record FriendInfoDto
 
 	public string? Avatar { get; init; }
 
-	public UserInfoDto UserInfo { get; init; }
+	public Dtos.User.UserInfoDto UserInfo { get; init; }
 
 	public FriendInfoDto()
 	{
