@@ -59,8 +59,9 @@ public class ApiFactory : WebApplicationFactory<Program>
         var hub = new HubConnectionBuilder()
             .WithUrl(new Uri(Server.BaseAddress, "chat" + (token == null ? "" : "?access_token=" + token)), o =>
             {
-                o.HttpMessageHandlerFactory = _ => Server.CreateHandler();
-                o.Transports = HttpTransportType.LongPolling;
+                o.Transports = HttpTransportType.WebSockets;
+                o.SkipNegotiation = true;
+                o.WebSocketFactory = (context, ct) => new ValueTask<System.Net.WebSockets.WebSocket>(Server.CreateWebSocketClient().ConnectAsync(context.Uri, ct));
             })
             .Build();
         hub.On<JsonElement>("ReceiveMessage", m => { lock (received) received.Add(m); });
