@@ -123,6 +123,7 @@ public class GroupService : IGroupService
         var inviteList = groupInviteIds.Select(id => new GroupRequest
         {
             Created = DateTime.UtcNow,
+            Description = string.Empty,
             GroupId = group.Id,
             UserId = id,
             InviteUserId = userId,
@@ -136,7 +137,7 @@ public class GroupService : IGroupService
             AggregateId = userId.ToString(),
             OccurredAt = DateTime.UtcNow,
             EventId = Guid.NewGuid(),
-            Ids = userIds,
+            Ids = groupInviteIds,
             OperatorId = userId,
             UserId = userId,
         });
@@ -204,14 +205,14 @@ public class GroupService : IGroupService
     public async Task HandleGroupInviteAsync(int userid, HandleGroupInviteDto dto)
     {
 
-        var user = _userService.GetUserInfoAsync(userid);
+        var user = await _userService.GetUserInfoAsync(userid);
         // 检查邀请记录是否存在
         var inviteInfo = await _context.GroupRequests
-            .FirstOrDefaultAsync(x => x.UserId == userid
-            && x.StateEnum == GroupRequestState.TargetPending)
+            .FirstOrDefaultAsync(x => x.Id == dto.InviteId && x.UserId == userid
+            && x.State == (sbyte)GroupRequestState.TargetPending)
             ?? throw new BaseException(CodeDefine.INVALID_ACTION);
 
-        if (dto.Action != GroupRequestState.TargetPending && dto.Action != GroupRequestState.TargetDeclined) return;
+        if (dto.Action != GroupRequestState.Passed && dto.Action != GroupRequestState.TargetDeclined) return;
         inviteInfo.StateEnum = dto.Action;
         // 修改邀请记录
         _context.GroupRequests.Update(inviteInfo);
@@ -237,7 +238,7 @@ public class GroupService : IGroupService
     public async Task HandleGroupRequestAsync(int userid, HandleGroupRequestDto dto)
     {
         // 检查是否存在该记录
-        var user = _userService.GetUserInfoAsync(userid);
+        var user = await _userService.GetUserInfoAsync(userid);
         var requestInfo = await _context.GroupRequests
             .FirstOrDefaultAsync(x => x.Id == dto.RequestId)
             ?? throw new BaseException(CodeDefine.INVALID_ACTION);
@@ -271,9 +272,9 @@ public class GroupService : IGroupService
     /// </summary>
     public async Task MakeGroupRequestAsync(int userId, int? adminUserId, int groupId)
     {
-        // 检查是否有
+        // 检查是否有（邀请记录带邀请人，不算申请）
         var requestInfo = await _context.GroupRequests
-            .FirstOrDefaultAsync(x => x.UserId == userId && x.GroupId == groupId);
+            .FirstOrDefaultAsync(x => x.UserId == userId && x.GroupId == groupId && x.InviteUserId == null);
         if (requestInfo != null) return;
         var member = await _context.GroupMembers
             .FirstOrDefaultAsync(x => x.UserId == adminUserId && x.GroupId == groupId);
@@ -318,9 +319,9 @@ public class GroupService : IGroupService
 
         var users = await _userService.GetUserInfoListAsync(members.Select(x => x.UserId).ToList());
 
-        var vos = users.Zip(members, (u, m) =>
+        var vos = members.Select(m =>
         {
-            var vo = _mapper.Map<GroupMemberVo>(u);
+            var vo = _mapper.Map<GroupMemberVo>(users.First(u => u.Id == m.UserId));
             _mapper.Map(m, vo);
             return vo;
         }).ToList();
