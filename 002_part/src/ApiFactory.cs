@@ -11,6 +11,10 @@ using Xunit;
 /// </summary>
 public class ApiFactory : WebApplicationFactory<Program>
 {
+    // a small chunk size, so that a chunked upload takes several parts
+    protected override void ConfigureWebHost(Microsoft.AspNetCore.Hosting.IWebHostBuilder builder) =>
+        builder.UseSetting("FileUploadOptions:ChunkSize", "4");
+
     public record Account(int Id, string Username, string Password, string Token, HttpClient Http);
 
     /// <summary>Registers a new user with a unique name and signs it in.</summary>

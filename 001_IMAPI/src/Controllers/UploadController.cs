@@ -101,7 +101,7 @@ namespace IM_API.Controllers
 
                 if (progress != lastProgress)
                 {
-                    var data = new { status = status.ToString(), progress = progress.ToString(), url = (string)url };
+                    var data = new { status = status.ToString(), progress = progress.ToString(), url = UrlTools.GetFullUrl(url, _storage.ProviderName, $"{Request.Scheme}://{Request.Host}") };
                     await Response.WriteAsync($"data: {JsonSerializer.Serialize(data)}\n\n");
                     await Response.Body.FlushAsync();
 
