@@ -37,11 +37,12 @@ public class MessageTests
     {
         var a = await _api.NewUserAsync("Sam");
         var b = await _api.NewUserAsync();
-        await MakeFriendsAsync(a, b);
+        // both are online before they become friends: the friendship adds their connections to the stream
         var toA = new List<JsonElement>();
         var toB = new List<JsonElement>();
         await using var hubA = await _api.ConnectAsync(a.Token, toA);
         await using var hubB = await _api.ConnectAsync(b.Token, toB);
+        await MakeFriendsAsync(a, b);
 
         var sent = Data(await Call(a.Http, "api/Message/SendMessage", new { type = 0, chatType = 0, receiverId = b.Id, content = "hi b" }));
         Assert.Equal(1, sent.GetProperty("sequenceId").GetInt64());
