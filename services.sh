@@ -32,7 +32,7 @@ CREATE USER IF NOT EXISTS 'im'@'localhost' IDENTIFIED BY 'im_pass';
 GRANT ALL PRIVILEGES ON im.* TO 'im'@'localhost';
 FLUSH PRIVILEGES;"
 
-redis-cli ping >/dev/null 2>&1 || redis-server --daemonize yes >/dev/null
+redis-cli ping >/dev/null 2>&1 || redis-server --daemonize yes --dir /tmp >/dev/null
 wait_for Redis "redis-cli ping | grep -q PONG"
 
 if ! rabbitmq-diagnostics -q ping >/dev/null 2>&1; then
