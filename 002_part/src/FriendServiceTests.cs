@@ -59,7 +59,7 @@ public class FriendServiceTests
         await context.SaveChangesAsync();
 
         var service = CreateService(context);
-        var result = await service.BlockeFriendAsync(1);
+        var result = await service.BlockeFriendAsync(10, 1);
 
         Assert.True(result);
         Assert.Equal(FriendStatus.Blocked, context.Friends.Find(1)!.StatusEnum);
@@ -69,7 +69,7 @@ public class FriendServiceTests
     public async Task BlockFriendAsync_Should_Throw_When_NotFound()
     {
         var service = CreateService(CreateDbContext());
-        await Assert.ThrowsAsync<BaseException>(() => service.BlockeFriendAsync(99));
+        await Assert.ThrowsAsync<BaseException>(() => service.BlockeFriendAsync(10, 99));
     }
 
     [Fact]
@@ -87,7 +87,7 @@ public class FriendServiceTests
         await context.SaveChangesAsync();
 
         var service = CreateService(context);
-        var result = await service.DeleteFriendAsync(2);
+        var result = await service.DeleteFriendAsync(1, 2);
 
         Assert.True(result);
         Assert.Empty(context.Friends);

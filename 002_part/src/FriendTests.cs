@@ -65,10 +65,15 @@ public class FriendTests
     {
         var a = await _api.NewUserAsync();
         var b = await _api.NewUserAsync();
+        var other = await _api.NewUserAsync();
         Data(await Call(a.Http, "api/Friend/Request", new { toUserId = b.Id, remarkName = "B" }));
         var request = Data(await Call(b.Http, "api/Friend/Requests?page=1&limit=20&desc=true"))[0];
+        // only the addressee handles the request
+        Assert.Equal(CodeDefine.FRIEND_REQUEST_NOT_FOUND.Code, Code(await Call(other.Http, $"api/Friend/HandleRequest?id={request.GetProperty("id").GetInt32()}", new { action = "Accept" })));
         Data(await Call(b.Http, $"api/Friend/HandleRequest?id={request.GetProperty("id").GetInt32()}", new { action = "Reject" }));
         Assert.Equal(1, Data(await Call(a.Http, "api/Friend/Requests?page=1&limit=20&desc=true"))[0].GetProperty("state").GetInt32());
+        // a declined request is not reopened
+        Assert.Equal(CodeDefine.INVALID_ACTION.Code, Code(await Call(b.Http, $"api/Friend/HandleRequest?id={request.GetProperty("id").GetInt32()}", new { action = "Accept" })));
         await Task.Delay(1000);
         Assert.Equal(0, Data(await Friends(a)).GetArrayLength());
         Assert.Equal(0, Data(await Friends(b)).GetArrayLength());
@@ -82,16 +87,23 @@ public class FriendTests
         var c = await _api.NewUserAsync();
         await MakeFriendsAsync(a, b);
         await MakeFriendsAsync(c, a);
+        Assert.Equal(c.Id, Data(await Call(a.Http, "api/Friend/List?page=1&limit=1&desc=true"))[0].GetProperty("friendId").GetInt32());
 
         var rowB = Data(await Friends(a)).EnumerateArray().First(f => f.GetProperty("friendId").GetInt32() == b.Id);
+        // another user's relation is neither deleted nor blocked
+        Assert.Equal(CodeDefine.FRIEND_RELATION_NOT_FOUND.Code, Code(await Call(c.Http, $"api/Friend/Delete/{rowB.GetProperty("id").GetInt32()}", new { })));
+        Assert.Equal(CodeDefine.FRIEND_RELATION_NOT_FOUND.Code, Code(await Call(c.Http, $"api/Friend/Block/{rowB.GetProperty("id").GetInt32()}", new { })));
+        Assert.Equal(2, Data(await Friends(a)).GetArrayLength());
         Data(await Call(a.Http, $"api/Friend/Delete/{rowB.GetProperty("id").GetInt32()}", new { }));
         var rowC = Data(await Friends(a)).EnumerateArray().Single();
         Assert.Equal(c.Id, rowC.GetProperty("friendId").GetInt32());
 
         Data(await Call(a.Http, $"api/Friend/Block/{rowC.GetProperty("id").GetInt32()}", new { }));
         Assert.Equal(0, Data(await Friends(a)).GetArrayLength());
-        // a blocked c: a's own request to c is refused
+        // a blocked c: a's own request to c is refused, and so is c's after c deleted a
         Assert.Equal(CodeDefine.FRIEND_REQUEST_REJECTED.Code, Code(await Call(a.Http, "api/Friend/Request", new { toUserId = c.Id, remarkName = "C" })));
+        Data(await Call(c.Http, $"api/Friend/Delete/{Data(await Friends(c))[0].GetProperty("id").GetInt32()}", new { }));
+        Assert.Equal(CodeDefine.FRIEND_REQUEST_REJECTED.Code, Code(await Call(c.Http, "api/Friend/Request", new { toUserId = a.Id, remarkName = "A" })));
     }
 
     [Fact]
@@ -109,6 +121,8 @@ public class FriendTests
         Assert.Equal("Bea", one.GetProperty("targetName").GetString());
         Assert.Equal(0, one.GetProperty("unreadCount").GetInt32());
 
+        Data(await Call(b.Http, $"api/Conversation/Delete?cid={withB.GetProperty("id").GetInt32()}", new { }));
+        Assert.Equal(2, Data(await Conversations(a)).GetArrayLength());
         Data(await Call(a.Http, $"api/Conversation/Delete?cid={withB.GetProperty("id").GetInt32()}", new { }));
         Assert.Equal(c.Id, Data(await Conversations(a)).EnumerateArray().Single().GetProperty("targetId").GetInt32());
         Data(await Call(a.Http, "api/Conversation/Clear", new { }));

@@ -53,7 +53,8 @@ namespace IM_API.Controllers
         [HttpPost]
         public async Task<IActionResult> Delete(int cid)
         {
-            await _conversationSerivice.DeleteConversationAsync(cid);
+            var userIdStr = User.FindFirstValue(System.Security.Claims.ClaimTypes.NameIdentifier);
+            await _conversationSerivice.DeleteConversationAsync(int.Parse(userIdStr), cid);
             var res = new BaseResponse<object>();
             return Ok(res);
         }

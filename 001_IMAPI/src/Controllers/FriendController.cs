@@ -54,13 +54,14 @@ namespace IM_API.Controllers
         [HttpPost]
         public async Task<IActionResult> HandleRequest([FromQuery] int id, [FromBody] FriendRequestHandleDto dto)
         {
+            var userIdStr = User.FindFirstValue(System.Security.Claims.ClaimTypes.NameIdentifier);
             var request = new HandleFriendRequestDto()
             {
                     RequestId = id,
                     RemarkName = dto.RemarkName,
                     Action = dto.Action
             };
-            await _friendService.HandleFriendRequestAsync(request);
+            await _friendService.HandleFriendRequestAsync(int.Parse(userIdStr), request);
             var res = new BaseResponse<object>();
             return Ok(res);
         }
@@ -77,13 +78,15 @@ namespace IM_API.Controllers
         [HttpPost("{friendId}")]
         public async Task<IActionResult> Delete([FromRoute] int friendId)
         {
-            await _friendService.DeleteFriendAsync(friendId);
+            var userIdStr = User.FindFirstValue(System.Security.Claims.ClaimTypes.NameIdentifier);
+            await _friendService.DeleteFriendAsync(int.Parse(userIdStr), friendId);
             return Ok(new BaseResponse<object>());
         }
         [HttpPost("{friendId}")]
         public async Task<IActionResult> Block([FromRoute] int friendId)
         {
-            await _friendService.BlockeFriendAsync(friendId);
+            var userIdStr = User.FindFirstValue(System.Security.Claims.ClaimTypes.NameIdentifier);
+            await _friendService.BlockeFriendAsync(int.Parse(userIdStr), friendId);
             return Ok(new BaseResponse<object>());
         }
 

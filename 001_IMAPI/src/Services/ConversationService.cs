@@ -34,11 +34,11 @@ namespace IM_API.Services
         }
 
         /// <summary>
-        /// 删除会话
+        /// 删除用户自己的会话
         /// </summary>
-        public async Task<bool> DeleteConversationAsync(int conversationId)
+        public async Task<bool> DeleteConversationAsync(int userId, int conversationId)
         {
-            var conversation = await _context.Conversations.FirstOrDefaultAsync(x => x.Id == conversationId);
+            var conversation = await _context.Conversations.FirstOrDefaultAsync(x => x.Id == conversationId && x.UserId == userId);
             if (conversation == null) return false;
             _context.Conversations.Remove(conversation);
             await _context.SaveChangesAsync();

@@ -26,9 +26,9 @@ public class FriendService : IFriendSerivce
         _endpoint = endpoint;
     }
 
-    public async Task<bool> BlockeFriendAsync(int friendId)
+    public async Task<bool> BlockeFriendAsync(int userId, int friendId)
     {
-        var friend = await _context.Friends.FirstOrDefaultAsync(x => x.Id == friendId);
+        var friend = await _context.Friends.FirstOrDefaultAsync(x => x.Id == friendId && x.UserId == userId);
         if (friend == null)
             throw new BaseException(CodeDefine.FRIEND_RELATION_NOT_FOUND);
 
@@ -48,9 +48,9 @@ public class FriendService : IFriendSerivce
         return true;
     }
 
-    public async Task<bool> DeleteFriendAsync(int friendId)
+    public async Task<bool> DeleteFriendAsync(int userId, int friendId)
     {
-        var friend = await _context.Friends.FirstOrDefaultAsync(x => x.Id == friendId);
+        var friend = await _context.Friends.FirstOrDefaultAsync(x => x.Id == friendId && x.UserId == userId);
         if (friend == null)
             throw new BaseException(CodeDefine.FRIEND_RELATION_NOT_FOUND);
 
@@ -77,8 +77,7 @@ public class FriendService : IFriendSerivce
             .Include(u => u.FriendNavigation)
             .Where(x => x.UserId == userId && x.Status == 1);
 
-        if (desc)
-            query = query.OrderByDescending(x => x.UserId);
+        query = desc ? query.OrderByDescending(x => x.Id) : query.OrderBy(x => x.Id);
 
         var friendList = await query
             .Skip((page - 1) * limit)
@@ -108,14 +107,15 @@ public class FriendService : IFriendSerivce
         return friendRequestList;
     }
 
-    public async Task<bool> HandleFriendRequestAsync(HandleFriendRequestDto requestDto)
+    public async Task<bool> HandleFriendRequestAsync(int userId, HandleFriendRequestDto requestDto)
     {
        
-        var friendRequest = await _context.FriendRequests.Include(e=>e.ResponseUserNavigation).FirstOrDefaultAsync(x => x.Id == requestDto.RequestId);
+        var friendRequest = await _context.FriendRequests.Include(e=>e.ResponseUserNavigation).FirstOrDefaultAsync(x => x.Id == requestDto.RequestId && x.ResponseUser == userId);
         if (friendRequest == null) throw new BaseException(CodeDefine.FRIEND_REQUEST_NOT_FOUND);
         
         var isFriendshipEstablished = await _context.Friends.FirstOrDefaultAsync(x =>x.UserId == friendRequest.RequestUser &&x.FriendId == friendRequest.ResponseUser);
         if (isFriendshipEstablished!=null) throw new BaseException(CodeDefine.ALREADY_FRIENDS);
+        if (friendRequest.StateEnum != FriendRequestState.Pending) throw new BaseException(CodeDefine.INVALID_ACTION);
         
         switch (requestDto.Action)
         {
@@ -170,7 +170,9 @@ public class FriendService : IFriendSerivce
         var friendShip = await _context.Friends.FirstOrDefaultAsync(x=>x.UserId == dto.FromUserId 
                                                                        && x.FriendId == dto.ToUserId);
 
-        var isBlocked = friendShip is{ StatusEnum: FriendStatus.Blocked };
+        var isBlocked = friendShip is{ StatusEnum: FriendStatus.Blocked }
+                        || await _context.Friends.AnyAsync(x => x.UserId == dto.ToUserId && x.FriendId == dto.FromUserId
+                                                                && x.Status == (sbyte)FriendStatus.Blocked);
         if (isBlocked)
             throw new BaseException(CodeDefine.FRIEND_REQUEST_REJECTED);
         

@@ -19,9 +19,10 @@ namespace IM_API.Interface.Services
         /// <summary>
         /// 删除会话
         /// </summary>
+        /// <param name="userId"></param>
         /// <param name="conversationId"></param>
         /// <returns></returns>
-        Task<bool> DeleteConversationAsync(int conversationId);
+        Task<bool> DeleteConversationAsync(int userId, int conversationId);
         /// <summary>
         /// 获取用户所有会话
         /// </summary>

@@ -12,11 +12,11 @@ namespace IM_API.Interface.Services
         Task<bool> SendFriendRequestAsync(FriendRequestDto friendRequest);
 
         Task<List<FriendRequestResDto>> GetFriendRequestListAsync(int userId, int page, int limit, bool desc);
-        Task<bool> HandleFriendRequestAsync(HandleFriendRequestDto requestDto);
+        Task<bool> HandleFriendRequestAsync(int userId, HandleFriendRequestDto requestDto);
         Task<bool> DeleteFriendByUserIdAsync(int userId, int toUserId);
-        Task<bool> DeleteFriendAsync(int friendId);
+        Task<bool> DeleteFriendAsync(int userId, int friendId);
         Task<bool> BlockFriendByUserIdAsync(int userId, int toUserId);
-        Task<bool> BlockeFriendAsync(int friendId);
+        Task<bool> BlockeFriendAsync(int userId, int friendId);
         /// <summary>
         /// Writes one direction only; the friend-add handler calls it twice with the ids swapped
         /// and a different remark each time.
