@@ -59,6 +59,13 @@ public class MessageTests
         var ofA = await ConversationWith(a, b.Id);
         Assert.Equal(0, ofA.GetProperty("unreadCount").GetInt32());
         Assert.Equal(2, ofA.GetProperty("lastReadSequenceId").GetInt64());
+
+        // the counter has expired from Redis while another sender holds its lock: this send waits and goes on from the stored messages
+        var redis = _api.Services.GetRequiredService<IConnectionMultiplexer>().GetDatabase();
+        var streamKey = StreamKeyBuilder.Private(a.Id, b.Id);
+        await redis.KeyDeleteAsync(RedisKeys.GetSequenceIdKey(streamKey));
+        await redis.StringSetAsync("redlock:" + RedisKeys.GetSequenceIdLockKey(streamKey), "other", TimeSpan.FromSeconds(1));
+        Assert.Equal(3, Data(await Call(a.Http, "api/Message/SendMessage", new { type = 0, chatType = 0, receiverId = b.Id, content = "third" })).GetProperty("sequenceId").GetInt64());
     }
 
     [Fact]

@@ -39,7 +39,8 @@ namespace IM_API.Services
             var exists = await _database.KeyExistsAsync(key);
             if (!exists)
             {
-                using var _lock =await _lockFactory.CreateLockAsync(lockKey, TimeSpan.FromSeconds(5));
+                //等待持锁者写入key，未拿到锁就递增会从1开始
+                using var _lock =await _lockFactory.CreateLockAsync(lockKey, TimeSpan.FromSeconds(5), TimeSpan.FromSeconds(10), TimeSpan.FromMilliseconds(100));
                 if (_lock.IsAcquired)
                 {
                     //二次检查
