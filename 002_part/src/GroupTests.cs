@@ -28,7 +28,8 @@ public class GroupTests
 
     private static async Task<JsonElement> HandleInviteAsync(Account user, int groupId, GroupRequestState action)
     {
-        var invite = await NotificationAsync(user, groupId, user.Id);
+        var invite = Data(await Call(user.Http, "api/Group/GetGroupNotification")).EnumerateArray().First(n => n.GetProperty("groupId").GetInt32() == groupId
+            && n.GetProperty("userId").GetInt32() == user.Id && n.GetProperty("state").GetInt32() == (int)GroupRequestState.TargetPending);
         return await Call(user.Http, "api/Group/HandleGroupInvite", new { inviteId = invite.GetProperty("id").GetInt32(), action = (int)action });
     }
 
@@ -85,6 +86,7 @@ public class GroupTests
         await MakeFriendsAsync(a, b);
         await MakeFriendsAsync(a, c);
         var groupId = await CreateGroupAsync(a, b, c);
+        var otherGroupId = await CreateGroupAsync(a, b);
         await WaitForMembers(a, groupId, 1);
 
         Data(await HandleInviteAsync(b, groupId, GroupRequestState.Passed));
@@ -98,6 +100,8 @@ public class GroupTests
         await Task.Delay(1000);
         Assert.Equal(2, (await MembersAsync(a, groupId)).Length);
         Assert.Equal((int)GroupRequestState.TargetDeclined, (await NotificationAsync(c, groupId, c.Id)).GetProperty("state").GetInt32());
+        // b's invite to the other group is untouched
+        Assert.Equal((int)GroupRequestState.TargetPending, (await NotificationAsync(b, otherGroupId, b.Id)).GetProperty("state").GetInt32());
     }
 
     [Fact]
@@ -112,13 +116,19 @@ public class GroupTests
         Data(await HandleInviteAsync(b, groupId, GroupRequestState.Passed));
         await WaitForMembers(a, groupId, 2);
 
-        Data(await Call(b.Http, "api/Group/InviteUser", new { groupId, ids = new[] { d.Id } }));
-        Data(await HandleInviteAsync(d, groupId, GroupRequestState.Passed));
-        // the master sees d's request pending (the invite row is the other one, with an inviter)
-        var request = await WaitFor(async () => Data(await Call(a.Http, "api/Group/GetGroupNotification")).EnumerateArray()
-                .FirstOrDefault(n => n.GetProperty("userId").GetInt32() == d.Id && n.GetProperty("inviteUserId").ValueKind == JsonValueKind.Null),
-            n => n.ValueKind == JsonValueKind.Object);
-        Assert.Equal((int)GroupRequestState.Pending, request.GetProperty("state").GetInt32());
+        async Task<JsonElement> PendingRequestOfD()
+        {
+            Data(await Call(b.Http, "api/Group/InviteUser", new { groupId, ids = new[] { d.Id } }));
+            Data(await HandleInviteAsync(d, groupId, GroupRequestState.Passed));
+            // the master sees d's request pending (the invite row is the other one, with an inviter)
+            return await WaitFor(async () => Data(await Call(a.Http, "api/Group/GetGroupNotification")).EnumerateArray()
+                    .FirstOrDefault(n => n.GetProperty("userId").GetInt32() == d.Id && n.GetProperty("inviteUserId").ValueKind == JsonValueKind.Null
+                        && n.GetProperty("state").GetInt32() == (int)GroupRequestState.Pending),
+                n => n.ValueKind == JsonValueKind.Object);
+        }
+        // a declined request does not stop a later one
+        Data(await Call(a.Http, "api/Group/HandleGroupRequest", new { requestId = (await PendingRequestOfD()).GetProperty("id").GetInt32(), action = 1 }));
+        var request = await PendingRequestOfD();
         Assert.Equal(2, (await MembersAsync(a, groupId)).Length);
 
         Assert.Equal(CodeDefine.NO_GROUP_PERMISSION.Code, Code(await Call(b.Http, "api/Group/HandleGroupRequest", new { requestId = request.GetProperty("id").GetInt32(), action = 2 })));

@@ -272,9 +272,10 @@ public class GroupService : IGroupService
     /// </summary>
     public async Task MakeGroupRequestAsync(int userId, int? adminUserId, int groupId)
     {
-        // 检查是否有（邀请记录带邀请人，不算申请）
+        // 检查是否有待处理的申请（邀请记录带邀请人，不算申请）
         var requestInfo = await _context.GroupRequests
-            .FirstOrDefaultAsync(x => x.UserId == userId && x.GroupId == groupId && x.InviteUserId == null);
+            .FirstOrDefaultAsync(x => x.UserId == userId && x.GroupId == groupId && x.InviteUserId == null
+            && x.State == (sbyte)GroupRequestState.Pending);
         if (requestInfo != null) return;
         var member = await _context.GroupMembers
             .FirstOrDefaultAsync(x => x.UserId == adminUserId && x.GroupId == groupId);
