@@ -62,7 +62,6 @@ public static class MQConfig
                     h.Password(options.Password);
                 });
 
-                cfg.ConfigureEndpoints(ctx);
                 // Retry covers IO and MySQL errors only; a mapping exception is never retried
                 // because the same message would fail the same way again.
                 cfg.UseMessageRetry(r =>

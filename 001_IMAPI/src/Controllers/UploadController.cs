@@ -83,7 +83,7 @@ namespace IM_API.Controllers
             Response.Headers.Add("Cache-Control", "no-cache");
             Response.Headers.Add("Connection", "keep-alive");
 
-            int lastProgress = -1;
+            RedisValue lastProgress = -1;
 
             while (!HttpContext.RequestAborted.IsCancellationRequested)
             {
@@ -101,14 +101,15 @@ namespace IM_API.Controllers
 
                 if (progress != lastProgress)
                 {
+                    lastProgress = progress;
                     var data = new { status = status.ToString(), progress = progress.ToString(), url = UrlTools.GetFullUrl(url, _storage.ProviderName, $"{Request.Scheme}://{Request.Host}") };
                     await Response.WriteAsync($"data: {JsonSerializer.Serialize(data)}\n\n");
                     await Response.Body.FlushAsync();
 
                     if (status == "Completed") break;
-                    await Task.Delay(1000);
 
                 }
+                await Task.Delay(1000);
             }
         }
 

@@ -1179,15 +1179,15 @@ namespace IM_API.Migrations
                         .IsRequired()
                         .HasConstraintName("group_request_ibfk_1");
 
-                    b.HasOne("IM_API.Models.User", "GroupNavigation")
+                    b.HasOne("IM_API.Models.User", "User")
                         .WithMany("GroupRequests")
-                        .HasForeignKey("GroupId")
+                        .HasForeignKey("UserId")
                         .IsRequired()
                         .HasConstraintName("group_request_ibfk_2");
 
                     b.Navigation("Group");
 
-                    b.Navigation("GroupNavigation");
+                    b.Navigation("User");
                 });
 
             modelBuilder.Entity("IM_API.Models.LoginLog", b =>

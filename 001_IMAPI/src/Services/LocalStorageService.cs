@@ -174,7 +174,7 @@ namespace IM_API.Services
             var request = _httpContext.HttpContext?.Request;
             var baseUrl = $"{request.Scheme}://{request.Host}";
             var taskOld = await _uploadTaskService.GetTaskAsync(hash);
-            if (taskOld != null)
+            if (taskOld != null && taskOld.Status == UploadStatus.Completed)
             {
                 taskOld.Url = UrlTools.GetFullUrl(taskOld.ObjectName, ProviderName, baseUrl);
                 return taskOld;

@@ -36,7 +36,7 @@ namespace IM_API.Infrastructure.EventBus
                 }
                 catch(Exception e)
                 {
-                    _logger.LogError("EventHandler error:" + e.Message,e);
+                    _logger.LogError(e, "EventHandler error:{Message}", e.Message);
                 }
             }
           
