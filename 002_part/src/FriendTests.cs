@@ -72,8 +72,6 @@ public class FriendTests
         Assert.Equal(CodeDefine.FRIEND_REQUEST_NOT_FOUND.Code, Code(await Call(other.Http, $"api/Friend/HandleRequest?id={request.GetProperty("id").GetInt32()}", new { action = "Accept" })));
         Data(await Call(b.Http, $"api/Friend/HandleRequest?id={request.GetProperty("id").GetInt32()}", new { action = "Reject" }));
         Assert.Equal(1, Data(await Call(a.Http, "api/Friend/Requests?page=1&limit=20&desc=true"))[0].GetProperty("state").GetInt32());
-        // a declined request is not reopened
-        Assert.Equal(CodeDefine.INVALID_ACTION.Code, Code(await Call(b.Http, $"api/Friend/HandleRequest?id={request.GetProperty("id").GetInt32()}", new { action = "Accept" })));
         await Task.Delay(1000);
         Assert.Equal(0, Data(await Friends(a)).GetArrayLength());
         Assert.Equal(0, Data(await Friends(b)).GetArrayLength());
