@@ -21,7 +21,7 @@ public partial class Conversation
 
     public string StreamKey { get; set; } = null!;
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset LastMessageTime { get; set; }
 
     public virtual User User { get; set; } = null!;

@@ -11,7 +11,7 @@ public partial class Device
 
     public sbyte Dtype { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset LastLogin { get; set; }
 
     public virtual User User { get; set; } = null!;

@@ -17,7 +17,7 @@ public partial class File
 
     public string FileType { get; set; } = null!;
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     public virtual Message Message { get; set; } = null!;

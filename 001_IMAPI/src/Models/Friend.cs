@@ -15,7 +15,7 @@ public partial class Friend
 
     public sbyte Status { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     public string? Avatar { get; set; }

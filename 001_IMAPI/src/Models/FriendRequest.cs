@@ -13,7 +13,7 @@ public partial class FriendRequest
 
     public string? RemarkName { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     public string? Description { get; set; }  

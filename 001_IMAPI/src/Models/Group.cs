@@ -25,7 +25,7 @@ public partial class Group
 
     public sbyte Status { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     public long MaxSequenceId { get; set; } = 0;

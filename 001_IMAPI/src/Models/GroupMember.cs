@@ -13,7 +13,7 @@ public partial class GroupMember
 
     public sbyte Role { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     public virtual Group Group { get; set; } = null!;

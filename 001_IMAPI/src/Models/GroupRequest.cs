@@ -20,7 +20,7 @@ public partial class GroupRequest
 
     public sbyte State { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     public virtual Group Group { get; set; } = null!;

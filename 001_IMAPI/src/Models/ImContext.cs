@@ -128,9 +128,6 @@ public partial class ImContext : DbContext
             // int 主键列名为 ID
             if (entity.FindProperty("Id")?.ClrType == typeof(int))
                 builder.Property("Id").HasColumnName("ID");
-            // 模型上的 datetimeoffset 不是 MySQL 类型，快照中为 datetime
-            foreach (var p in entity.GetProperties().Where(p => p.GetColumnType() == "datetimeoffset"))
-                p.SetColumnType("datetime");
         }
     }
 }

@@ -9,10 +9,7 @@ public partial class LoginLog
 
     public sbyte Dtype { get; set; }
 
-    /// <summary>
-    /// This column is typed explicitly so that the stored time keeps its offset.
-    /// </summary>
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Logined { get; set; }
 
     public int UserId { get; set; }

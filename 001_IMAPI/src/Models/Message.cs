@@ -21,7 +21,7 @@ public partial class Message
 
     public sbyte State { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     public string Content { get; set; } = null!;

@@ -11,7 +11,7 @@ public partial class Notification
     /// </summary>
     public int UserId { get; set; }
     public sbyte Ntype { get; set; }
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
     public string Title { get; set; } = null!;
     public string? Content { get; set; }

@@ -17,7 +17,7 @@ public partial class Permission
 
     public int Code { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     /// <summary>

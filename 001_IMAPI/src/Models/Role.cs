@@ -12,7 +12,7 @@ public partial class Role
 
     public string? Description { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset Created { get; set; }
 
     /// <summary>

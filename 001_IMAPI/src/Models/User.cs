@@ -24,7 +24,7 @@ public partial class User
 
     public DateTimeOffset Created { get; set; }
 
-    [Column(TypeName = "datetimeoffset")]
+    [Column(TypeName = "datetime")]
     public DateTimeOffset? Updated { get; set; }
 
     public sbyte Status { get; set; }
