@@ -1,5 +1,7 @@
 using System;
+using IM_API.Models;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Metadata;
 
@@ -10,12 +12,12 @@ using Microsoft.EntityFrameworkCore.Metadata;
 namespace IM_API.Migrations
 {
     /// <inheritdoc />
-    [global::Microsoft.EntityFrameworkCore.Infrastructure.DbContext(typeof(global::IM_API.Models.ImContext))]
-    [global::Microsoft.EntityFrameworkCore.Migrations.Migration("20260309065303_update-group-announcement")]
-    public class updategroupannouncement : global::Microsoft.EntityFrameworkCore.Migrations.Migration
+    [DbContext(typeof(ImContext))]
+    [Migration("20260309065303_update-group-announcement")]
+    public class updategroupannouncement : Migration
     {
         /// <inheritdoc />
-        protected override void Up(global::Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)
+        protected override void Up(MigrationBuilder migrationBuilder)
         {
             // The NULL rows must be filled before the column becomes NOT NULL. Otherwise the ALTER
             // below either fails on existing rows or has MySQL pick the value itself, depending on
@@ -48,7 +50,7 @@ namespace IM_API.Migrations
         }
 
         /// <inheritdoc />
-        protected override void Down(global::Microsoft.EntityFrameworkCore.Migrations.MigrationBuilder migrationBuilder)
+        protected override void Down(MigrationBuilder migrationBuilder)
         {
             // This only makes the column nullable again. Groups that Up filled with empty text
             // keep the empty string, because nothing here turns them back into NULL.
@@ -68,7 +70,7 @@ namespace IM_API.Migrations
         }
 
         /// <inheritdoc />
-        protected override void BuildTargetModel(global::Microsoft.EntityFrameworkCore.ModelBuilder modelBuilder)
+        protected override void BuildTargetModel(ModelBuilder modelBuilder)
         {
 #pragma warning disable 612, 618
             // This snapshot has to describe the model exactly as it stands after Up, because the
@@ -81,11 +83,11 @@ namespace IM_API.Migrations
 
             // This is the database default only. Every entity sets utf8mb4 itself, so text columns
             // do not fall back to latin1.
-            global::Microsoft.EntityFrameworkCore.MySqlModelBuilderExtensions.HasCharSet(modelBuilder, "latin1");
+            MySqlModelBuilderExtensions.HasCharSet(modelBuilder, "latin1");
 
             // With this, int keys marked with UseMySqlIdentityColumn become AUTO_INCREMENT
             // columns, and inserts can leave the ID out.
-            global::Microsoft.EntityFrameworkCore.MySqlModelBuilderExtensions.AutoIncrementColumns(modelBuilder);
+            MySqlModelBuilderExtensions.AutoIncrementColumns(modelBuilder);
 
             // Each admin must point at an existing role through RoleId; the foreign key is set up
             // further down.
@@ -96,7 +98,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 // DateTimeOffset is stored in a plain datetime column, which holds no offset, so
                 // only the clock value survives a round trip.
@@ -137,8 +139,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("admins");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Conversation", b =>
@@ -148,7 +150,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<int>("ChatType")
                     .HasColumnType("int(11)");
@@ -211,8 +213,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("conversations");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Device", b =>
@@ -222,7 +224,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 // The set of values for this type is listed in the column comment and is shared
                 // with LoginLog.Dtype. Adding a device type means keeping both columns in step.
@@ -249,8 +251,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("devices");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.File", b =>
@@ -260,7 +262,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<DateTimeOffset>("Created")
                     .HasColumnType("datetime")
@@ -304,8 +306,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("files");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Friend", b =>
@@ -315,7 +317,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<string>("Avatar")
                     .HasMaxLength(255)
@@ -361,8 +363,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("friends");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.FriendRequest", b =>
@@ -372,7 +374,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<DateTimeOffset>("Created")
                     .HasColumnType("datetime")
@@ -410,8 +412,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("friend_request");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Group", b =>
@@ -421,7 +423,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 // According to its comment, this flag uses 0 and 2, not 0 and 1.
                 b.Property<sbyte>("AllMembersBanned")
@@ -495,8 +497,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("groups");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.GroupInvite", b =>
@@ -506,7 +508,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 // Every column on invites apart from the key and GroupId is nullable, so readers
                 // must handle missing creation times, users and state.
@@ -541,8 +543,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("group_invite");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.GroupMember", b =>
@@ -552,7 +554,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 // The database fills this in with a fixed literal when EF leaves it unset. A row
                 // inserted without a value therefore gets that constant rather than the current
@@ -588,8 +590,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("group_member");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.GroupRequest", b =>
@@ -599,7 +601,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<DateTimeOffset>("Created")
                     .HasColumnType("datetime")
@@ -636,8 +638,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("group_request");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.LoginLog", b =>
@@ -647,7 +649,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 // The type codes are the same as Device.Dtype.
                 b.Property<sbyte>("Dtype")
@@ -675,8 +677,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("login_log");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Message", b =>
@@ -686,7 +688,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<sbyte>("ChatType")
                     .HasColumnType("tinyint(4)")
@@ -747,8 +749,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("messages");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Notification", b =>
@@ -758,7 +760,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<string>("Content")
                     .IsRequired()
@@ -794,8 +796,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("notifications");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Permission", b =>
@@ -805,7 +807,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<int>("Code")
                     .HasColumnType("int(11)")
@@ -833,8 +835,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("permissions");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Permissionarole", b =>
@@ -862,8 +864,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("permissionarole");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Role", b =>
@@ -873,7 +875,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<DateTimeOffset>("Created")
                     .HasColumnType("datetime")
@@ -895,8 +897,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("roles");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Upload.UploadTask", b =>
@@ -957,8 +959,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("upload_tasks");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.User", b =>
@@ -968,7 +970,7 @@ namespace IM_API.Migrations
                     .HasColumnType("int(11)")
                     .HasColumnName("ID");
 
-                global::Microsoft.EntityFrameworkCore.MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
+                MySqlPropertyBuilderExtensions.UseMySqlIdentityColumn(b.Property<int>("Id"));
 
                 b.Property<string>("Avatar")
                     .HasMaxLength(255)
@@ -1036,8 +1038,8 @@ namespace IM_API.Migrations
 
                 b.ToTable("users");
 
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
-                global::Microsoft.EntityFrameworkCore.MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
+                MySqlEntityTypeBuilderExtensions.HasCharSet(b, "utf8mb4");
+                MySqlEntityTypeBuilderExtensions.UseCollation(b, "utf8mb4_general_ci");
             });
 
             modelBuilder.Entity("IM_API.Models.Admin", b =>
