@@ -10,8 +10,7 @@ namespace IM_API.Dtos
 
         public BaseResponse(string msg, T data)
         {
-            // This overload uses a literal 0 for the code rather than CodeDefine.SUCCESS.Code.
-            Code = 0;
+            Code = CodeDefine.SUCCESS.Code;
             Message = msg;
             Data = data;
         }

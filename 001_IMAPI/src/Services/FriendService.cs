@@ -75,7 +75,7 @@ public class FriendService : IFriendSerivce
     {
         var query = _context.Friends
             .Include(u => u.FriendNavigation)
-            .Where(x => x.UserId == userId && x.Status == 1);
+            .Where(x => x.UserId == userId && x.Status == (sbyte)FriendStatus.Added);
 
         query = desc ? query.OrderByDescending(x => x.Id) : query.OrderBy(x => x.Id);
 
@@ -162,7 +162,7 @@ public class FriendService : IFriendSerivce
         var alreadyExists = await _context.FriendRequests.AnyAsync(
             x => x.RequestUser == dto.FromUserId 
                 && x.ResponseUser == dto.ToUserId 
-                && x.State == 0);
+                && x.State == (sbyte)FriendRequestState.Pending);
         if (alreadyExists)
             throw new BaseException(CodeDefine.FRIEND_REQUEST_EXISTS);
 

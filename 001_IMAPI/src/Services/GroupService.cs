@@ -372,7 +372,7 @@ public class GroupService : IGroupService
     {
         // 筛选出该用户是管理员的组
         var groupList  = await _context.GroupMembers
-            .Where(x => x.UserId == userId && (x.Role == 2 || x.Role == 1))
+            .Where(x => x.UserId == userId && (x.Role == (sbyte)GroupMemberRole.Master || x.Role == (sbyte)GroupMemberRole.Administrator))
             .Select(s => s.GroupId)
             .ToListAsync();
         // 查找与这些群or该用户本身申请/申请者有关的请求
