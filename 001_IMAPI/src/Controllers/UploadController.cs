@@ -83,7 +83,7 @@ namespace IM_API.Controllers
             Response.Headers.Add("Cache-Control", "no-cache");
             Response.Headers.Add("Connection", "keep-alive");
 
-            RedisValue lastProgress = -1;
+            string lastProgress = "";
 
             while (!HttpContext.RequestAborted.IsCancellationRequested)
             {
@@ -99,9 +99,9 @@ namespace IM_API.Controllers
                 var progress = hash.FirstOrDefault(x => x.Name == "progress").Value;
                 var url = hash.FirstOrDefault(x => x.Name == "url").Value;
 
-                if (progress != lastProgress)
+                if (progress.ToString() != lastProgress)
                 {
-                    lastProgress = progress;
+                    lastProgress = progress.ToString();
                     var data = new { status = status.ToString(), progress = progress.ToString(), url = UrlTools.GetFullUrl(url, _storage.ProviderName, $"{Request.Scheme}://{Request.Host}") };
                     await Response.WriteAsync($"data: {JsonSerializer.Serialize(data)}\n\n");
                     await Response.Body.FlushAsync();
