@@ -2,7 +2,7 @@ using IM_API.Tools;
 using Xunit;
 using static ApiFactory;
 
-/// <summary>Jobs 1-7: register, login, refresh and the user endpoints on the real program.</summary>
+/// <summary>Register, login, refresh and the user endpoints on the real program.</summary>
 [Collection("api")]
 public class AccountTests
 {

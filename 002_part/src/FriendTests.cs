@@ -3,7 +3,7 @@ using IM_API.Tools;
 using Xunit;
 using static ApiFactory;
 
-/// <summary>Jobs 8-15: friend requests through the bus and the hub, friends and conversations.</summary>
+/// <summary>Friend requests through the bus and the hub, friends and conversations.</summary>
 [Collection("api")]
 public class FriendTests
 {

@@ -5,7 +5,7 @@ using IM_API.Tools;
 using Xunit;
 using static ApiFactory;
 
-/// <summary>Jobs 21-26 and 17: groups, invites, join requests, members and group messages.</summary>
+/// <summary>Groups, invites, join requests, members and group messages.</summary>
 [Collection("api")]
 public class GroupTests
 {

@@ -8,7 +8,7 @@ using StackExchange.Redis;
 using Xunit;
 using static ApiFactory;
 
-/// <summary>Jobs 16-20 and 29: messages over HTTP and the hub, stored, pushed, paged and read.</summary>
+/// <summary>Messages over HTTP and the hub, stored, pushed, paged and read.</summary>
 [Collection("api")]
 public class MessageTests
 {

@@ -3,7 +3,7 @@ using IM_API.Tools;
 using Xunit;
 using static ApiFactory;
 
-/// <summary>Jobs 27-28: small files, and chunked uploads merged by the consumer.</summary>
+/// <summary>Small files, and chunked uploads merged by the consumer.</summary>
 [Collection("api")]
 public class UploadTests
 {
