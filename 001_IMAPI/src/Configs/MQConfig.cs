@@ -27,7 +27,8 @@ public static class MQConfig
         services.AddMassTransit(x =>
         {
             //message created
-            x.AddConsumer<ConversationEventHandler>();
+            // 会话的最后一条消息按发送顺序逐条更新
+            x.AddConsumer<ConversationEventHandler>().Endpoint(e => e.ConcurrentMessageLimit = 1);
             x.AddConsumer<SignalREventHandler>();
             x.AddConsumer<FriendAddDBHandler>();
             x.AddConsumer<FriendAddSignalRHandler>();
