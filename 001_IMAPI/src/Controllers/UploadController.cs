@@ -96,13 +96,13 @@ namespace IM_API.Controllers
                 }
 
                 var status = hash.FirstOrDefault(x => x.Name == "status").Value;
-                var progress = hash.FirstOrDefault(x => x.Name == "progress").Value;
+                var progress = hash.FirstOrDefault(x => x.Name == "progress").Value.ToString();
                 var url = hash.FirstOrDefault(x => x.Name == "url").Value;
 
-                if (progress.ToString() != lastProgress)
+                if (progress != lastProgress)
                 {
-                    lastProgress = progress.ToString();
-                    var data = new { status = status.ToString(), progress = progress.ToString(), url = UrlTools.GetFullUrl(url, _storage.ProviderName, $"{Request.Scheme}://{Request.Host}") };
+                    lastProgress = progress;
+                    var data = new { status = status.ToString(), progress, url = UrlTools.GetFullUrl(url, _storage.ProviderName, $"{Request.Scheme}://{Request.Host}") };
                     await Response.WriteAsync($"data: {JsonSerializer.Serialize(data)}\n\n");
                     await Response.Body.FlushAsync();
 
